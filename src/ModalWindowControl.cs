@@ -502,7 +502,8 @@ public class ModalWindowControl : MonoBehaviour
 					skin.customStyles[7].normal.textColor = Color.white;
 					skin.customStyles[8].normal.textColor = Color.white;
 					GUI.EndScrollView();
-					if(!nameEntered)
+					// A time that missed the board (myRank 100) has no row to name.
+					if(!nameEntered && myRank < nameString.Length)
 					{
 						if(keyboard == null)
 						{
@@ -518,8 +519,7 @@ public class ModalWindowControl : MonoBehaviour
 						{
 							// The name is committed either when the keyboard reports done or when
 							// it closes after having been shown (keyboardUP). The rank's slot is
-							// then saved under the mode key. With myRank 100 this indexing goes
-							// beyond the 25 slots.
+							// then saved under the mode key.
 							if(TouchScreenKeyboard.visible)
 							{
 								keyboardUP = true;
@@ -797,7 +797,6 @@ public class ModalWindowControl : MonoBehaviour
 			textRect = new Rect(bWidth*4, bWidth/2, bWidth*2.5f, bWidth*2);
 			// Thresholds scale by pit count, so they apply to average time per pit. For example, 3
 			// pits totalling 31.2 seconds fall under 33 (11 × 3) and use the "eleven" texts.
-			// Exactly 60 × pitTotal matches no branch, and ratingText keeps its previous value.
 			if(timesTotal < 10.5f*pitTotal)
 				ratingText = TimeText.tenFive[rand];
 			else if(timesTotal < 11*pitTotal)
@@ -842,7 +841,7 @@ public class ModalWindowControl : MonoBehaviour
 				ratingText = "It might be time to consider a different line of work.  \n\nMaybe something not so fast-paced.";
 			else if(timesTotal < 60*pitTotal)
 				ratingText = "Sorry, I must have dozed off.  \n\nAre you finished yet?";
-			else if(timesTotal > 60*pitTotal)
+			else
 				ratingText = "Well you finished the pit stop... \n\nUnfortunately the race is over and everyone else already went home.";
 		}
 		else
@@ -852,6 +851,9 @@ public class ModalWindowControl : MonoBehaviour
 	public virtual void getOldRecords(float checkTime, string checkTime_S)
 	{
 		bool zeroFound = false ;
+		// A full board has no empty slot: the new entry pushes the last one off, so the list keeps
+		// its oldRecords.Length rows.
+		timesCount = oldRecords.Length - 1;
 		for(int i = 0; i < oldRecords.Length; i++)
 		{
 			// Leaderboard keys are the mode prefix plus "ftime" or "nameString" plus the slot
