@@ -443,6 +443,8 @@ public class ModalWindowControl : MonoBehaviour
 		// further clicks.
 		if(!loading)
 			modalWinRect = GUI.Window(modalWindowID, modalWinRect, DoModalWindow, string.Empty);
+		if(showPostFailed || showTweetFailed)
+			GUI.Window(1, modalWinRect, DoModalWindow, string.Empty);
 	}
 
 	public virtual void ChangeWindowIndex()
@@ -639,8 +641,7 @@ public class ModalWindowControl : MonoBehaviour
 				}
 			}
 		}
-		// Window ID 1 only draws status messages. The show* flags set here are drawn only when a
-		// window with ID 1 is active.
+		// Window ID 1 only draws status messages. OnGUI opens it while a failed share is shown.
 		if(windowID == 1)
 		{
 			if(showPostCompleted)
@@ -677,6 +678,7 @@ public class ModalWindowControl : MonoBehaviour
 	{
 		while(!TwitterAndroidEventListener.didLogin)
 			yield return null;
+		StartCoroutine(WaitForTweet());
 		TwitterAndroid.postUpdate(tweetString);
 	}
 
@@ -710,7 +712,6 @@ public class ModalWindowControl : MonoBehaviour
 			FacebookEventListener.didFail = false;
 			FacebookEventListener.didPost = false;
 			canPost = false ;
-			StartCoroutine(WaitForPost());
 		}
 		else
 		{
@@ -729,6 +730,8 @@ public class ModalWindowControl : MonoBehaviour
 		else
 			PitShotControl.pitTime_S = timesTotal_S;
 		PitShotControl.isTweet = isT;
+		if(isT == false)
+			StartCoroutine(WaitForPost());
 	}
 
 	public virtual IEnumerator WaitForPost()
@@ -743,6 +746,7 @@ public class ModalWindowControl : MonoBehaviour
 				yield return new WaitForSeconds(2);
 				showPostFailed = false;
 				loading = false;
+				canPost = true;
 				yield break;
 			}
 			yield return null;
@@ -761,6 +765,8 @@ public class ModalWindowControl : MonoBehaviour
 				yield return new WaitForSeconds(2);
 				showTweetFailed = false;
 				loading = false;
+				canTweet = true;
+				TwitterAndroidEventListener.didFail = false;
 				yield break;
 			}
 			yield return null;
