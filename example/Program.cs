@@ -57,11 +57,14 @@ public static class Program
 		Show("start");
 		// A level load ends the run, as the scene is left.
 		foreach (var step in steps.TakeWhile(s => Application.loadedLevel == null))
-		{
-			Do(step);
-			Show(step);
-		}
+			Step(step);
 		return 0;
+	}
+
+	public static void Step(string step)
+	{
+		Do(step);
+		Show(step);
 	}
 
 	static void SetOnline(bool online)

@@ -1,19 +1,19 @@
 // Stand-in for the Android Facebook/Twitter plugin. There is no account or network here: a login
 // dialog logs in at once, a post or tweet is printed and reported done, and while the device is
 // offline (Application.internetReachability) it fails. Reports reach the game through the events.
+// Logins are kept on the device (in PlayerPrefs), as the plugin keeps them.
 using System;
 using UnityEngine;
 
 public static class FacebookAndroid
 {
 	public static event Action didLoginEvent;
-	static bool session;
 
-	public static bool isSessionValid() => session;
+	public static bool isSessionValid() => PlayerPrefs.HasKey("FacebookAndroid.session");
 
 	public static void loginWithRequestedPermissions(string[] permissions)
 	{
-		session = true;
+		PlayerPrefs.SetInt("FacebookAndroid.session", 1);
 		Debug.Log("Facebook: logged in, permissions " + string.Join(",", permissions));
 		didLoginEvent?.Invoke();
 	}
@@ -37,13 +37,12 @@ public static class TwitterAndroid
 	public static event Action didLoginEvent;
 	public static event Action didTweetEvent;
 	public static event Action<string> didFailEvent;
-	static bool loggedIn;
 
-	public static bool isLoggedIn() => loggedIn;
+	public static bool isLoggedIn() => PlayerPrefs.HasKey("TwitterAndroid.login");
 
 	public static void showLoginDialog()
 	{
-		loggedIn = true;
+		PlayerPrefs.SetInt("TwitterAndroid.login", 1);
 		Debug.Log("Twitter: logged in");
 		didLoginEvent?.Invoke();
 	}
