@@ -802,7 +802,7 @@ public class ModalWindowControl : MonoBehaviour
 			// GetText runs before SetScreen, so bWidth may still be 0 here on the first call.
 			textRect = new Rect(bWidth*4, bWidth/2, bWidth*2.5f, bWidth*2);
 			// Thresholds scale by pit count, so they apply to average time per pit. For example, 3
-			// pits totalling 31.2 seconds fall under 33 (11 × 3) and use the "eleven" texts.
+			// pits totalling 32.1 seconds fall under 33 (11 × 3) and use the "eleven" texts.
 			if(timesTotal < 10.5f*pitTotal)
 				ratingText = TimeText.tenFive[rand];
 			else if(timesTotal < 11*pitTotal)
