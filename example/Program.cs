@@ -38,6 +38,7 @@ public static class Program
 		SetOnline(!options.ContainsKey("--offline"));
 		window = null;
 		shop = null;
+		Console.WriteLine("== start");
 		if (mode == "results")
 		{
 			if (options.TryGetValue("--pits", out var pits))
@@ -54,7 +55,7 @@ public static class Program
 		}
 		else
 			shop = Scenes.PaintShop();
-		Show("start");
+		Show();
 		// A level load ends the run, as the scene is left.
 		foreach (var step in steps.TakeWhile(s => Application.loadedLevel == null))
 			Step(step);
@@ -63,8 +64,9 @@ public static class Program
 
 	public static void Step(string step)
 	{
+		Console.WriteLine("== " + step);
 		Do(step);
-		Show(step);
+		Show();
 	}
 
 	static void SetOnline(bool online)
@@ -140,10 +142,9 @@ public static class Program
 		Input.touches = new Touch[0];
 	}
 
-	static void Show(string step)
+	static void Show()
 	{
 		PlayerLoop.Run(1.5);
-		Console.WriteLine("== " + step);
 		foreach (var d in GUI.drawn)
 			Console.WriteLine(d.kind + " " + d.rect + " " + d.text?.Replace("\n", "\\n") + (d.color.Equals(Color.white) ? "" : " " + d.color));
 		if (shop == null)
