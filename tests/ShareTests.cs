@@ -1,4 +1,3 @@
-using UnityEngine;
 using Xunit;
 
 public class ShareTests
@@ -15,9 +14,10 @@ public class ShareTests
 	[Fact]
 	public void TwitterLogsInThenTweets()
 	{
-		var output = Run.Example(Run.NewDevice(), "results", "--pits", "3", "--car", "0", "--time", "12", "click:continue");
-		output = Run.Example(Application.persistentDataPath, "results", "--time", "12", "click:continue");
-		output = Run.Example(Application.persistentDataPath, "results", "--time", "12", "click:continue", "click:twitter");
+		var data = Run.NewDevice();
+		Run.Example(data, "results", "--pits", "3", "--car", "0", "--time", "12", "click:continue");
+		Run.Example(data, "results", "--time", "12", "click:continue");
+		var output = Run.Example(data, "results", "--time", "12", "click:continue", "click:twitter");
 		Assert.Contains("Twitter: logged in", output);
 		Assert.Contains("Tweet: Finished 3 @GalviRioPCT pit stops in the Breast Cancer  Awareness Car!", output);
 		Assert.Contains("Your time has been tweeted!", Run.LastScreen(output));
