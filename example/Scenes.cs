@@ -6,7 +6,7 @@ using UnityEngine;
 
 public static class Scenes
 {
-	static Texture2D Blank(string name) => new Texture2D(2, 2) { name = name, asset = true };
+	static Texture2D Blank(string name) => new Texture2D(2, 2) { name = name };
 
 	static GameObject Shown(string name)
 	{

@@ -130,10 +130,10 @@ public class PSfileManager : MonoBehaviour
 		ShowWheels(carBodyMaterial);
 		carLoaded = true;
 		// Thumbnails are freed once a design is opened for editing. Every path back to the browser
-		// calls LoadThumbs, which rebuilds them.
+		// calls LoadThumbs, which rebuilds them. The shared default thumbnail is kept for empty slots.
 		for(int i=0;i<myThumb.Length;i++)
 		{
-			if(myThumb[i]!=null)
+			if(myThumb[i]!=null && myThumb[i]!=defaultThumb)
 				Destroy(myThumb[i]);
 		}
 	}

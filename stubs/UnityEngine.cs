@@ -16,8 +16,6 @@ namespace UnityEngine
 	public class Object
 	{
 		public string name;
-		// A project asset, such as the scene's placeholder textures: as in Unity, Destroy refuses it.
-		public bool asset;
 		internal bool destroyed;
 
 		static bool Alive(Object o) => !ReferenceEquals(o, null) && !o.destroyed;
@@ -39,13 +37,9 @@ namespace UnityEngine
 			return copy;
 		}
 
+		/// <summary>As in a player build, an asset such as a scene's texture is destroyed too.</summary>
 		public static void Destroy(Object o)
 		{
-			if (o.asset)
-			{
-				Debug.LogError("Destroying assets is not permitted: " + o.name);
-				return;
-			}
 			o.destroyed = true;
 			if (o is GameObject go)
 				go.components.ForEach(c => c.destroyed = true);
