@@ -116,6 +116,7 @@ public class PSfileManager : MonoBehaviour
 			this.PScarName.InitializeName();
 			this.HardwarePicker.InitializeHardware();
 			this.NumberPicker.InitializeNumber();
+			this.DetailsMenu.DiscardLayers();
 		}
 		else
 		{

@@ -33,7 +33,7 @@ public class PaintShopTests
 		var output = Run.Example(data, "paintshop", "show:1", "open");
 		Assert.Contains("colour RGBA(1, 0, 0, 1), name \"Blaze\", hardware 2, number 7, layers 3,1,4", Run.LastScreen(output));
 
-		output = Run.Example(data, "paintshop", "color:0,0,1", "name:X", "number:3", "hardware:1", "open");
+		output = Run.Example(data, "paintshop", "color:0,0,1", "name:X", "number:3", "hardware:1", "layers:2", "open");
 		Assert.Contains("colour RGBA(1, 1, 1, 1), name \"\", hardware 0, number 0, layers \n", Run.LastScreen(output));
 	}
 
