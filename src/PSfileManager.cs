@@ -75,17 +75,21 @@ public class PSfileManager : MonoBehaviour
 			}
 			WWW imageToLoadPath = new WWW ("file://"+thumbPath);
 			yield return imageToLoadPath;
-			Texture2D tex = new Texture2D(512, 512, TextureFormat.PVRTC_RGB4, false);
+			// A thumbnail from an earlier pass that no opened design has freed is freed here.
+			if(myThumb[n]!=null && myThumb[n]!=defaultThumb)
+				Destroy(myThumb[n]);
 			// A missing or unreadable file leaves the slot empty: it shows the default thumbnail
 			// and is not counted as saved.
 			if(imageToLoadPath.error != null)
 			{
 				myThumb[n] = defaultThumb;
 				isWIP[n] = false;
+				imageToLoadPath.Dispose();
 			}
 			else
 			{
 				isWIP[n] = true;
+				Texture2D tex = new Texture2D(512, 512, TextureFormat.PVRTC_RGB4, false);
 				imageToLoadPath.LoadImageIntoTexture(tex);
 				myThumb[n] = tex;
 				imageToLoadPath.Dispose();
