@@ -266,21 +266,25 @@ public class PSfileManager : MonoBehaviour
 	{
 		string carFilePath = null;
 		string crewFilePath = null;
+		string buttonFilePath = null;
 		carFilePath = Application.persistentDataPath;
 		crewFilePath = Application.persistentDataPath;
 		if(!Application.isEditor)
 		{
 			carFilePath = (Application.persistentDataPath+"/"+"userCar_Complete_"+carToDelete+".png");
 			crewFilePath = (Application.persistentDataPath+"/"+"userCrew_Complete_"+carToDelete+".png");
+			buttonFilePath = (Application.persistentDataPath+"/"+"buttonTexture_"+carToDelete+".png");
 		}
 		else
 		{
 	        carFilePath = (carFilePath+"/CustomCars/"+"userCar_Complete_"+carToDelete+".png");
 	        crewFilePath = (crewFilePath+"/CustomCars/"+"userCrew_Complete_"+carToDelete+".png");
+	        buttonFilePath = (Application.persistentDataPath+"/CustomCars/"+"buttonTexture_"+carToDelete+".png");
 		}
-		// Either file may be absent, because a slot can hold a car without a crew image.
+		// Any of these files may be absent, because a slot can hold a car without a crew image.
 		File.Delete(carFilePath);
 		File.Delete(crewFilePath);
+		File.Delete(buttonFilePath);
 		PlayerPrefs.DeleteKey(("userCar_"+carToDelete+"_isWIP"));
 		this.DetailsMenu.DeleteSavedLayers(carToDelete);
 		isWIP[carToDelete] = false;
