@@ -309,7 +309,7 @@ public class PSfileManager : MonoBehaviour
 		}
 		else
 		{
-	        carFilePath = (carFilePath+"/CustomCars/"+"userCar_Complete_"+carIndex+".png");
+	        carFilePath = (Application.persistentDataPath+"/CustomCars/"+"userCar_Complete_"+carIndex+".png");
 		}
 	}
 }
