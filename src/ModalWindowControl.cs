@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using UnityScript.Lang;
 using System;
-using Boo.Lang;
-using Boo.Lang.Runtime;
 
 [Serializable]
 public class ModalWindowControl : MonoBehaviour
@@ -263,14 +260,14 @@ public class ModalWindowControl : MonoBehaviour
 			if(PlayerPrefs.GetInt("pitCount") == i)
 			{
 				roundTimes_S[i] = currentPitTime_S;
-				PlayerPrefs.SetString((RuntimeServices.op_Addition("roundTimes_S", i)), currentPitTime_S);
+				PlayerPrefs.SetString("roundTimes_S" + i, currentPitTime_S);
 				roundTimes[i] = currentPitTime;
-				PlayerPrefs.SetFloat((RuntimeServices.op_Addition("roundTimes", i)), currentPitTime);
+				PlayerPrefs.SetFloat("roundTimes" + i, currentPitTime);
 			}
 			else
 			{
-				roundTimes_S[i] = PlayerPrefs.GetString((RuntimeServices.op_Addition("roundTimes_S", i)));
-				roundTimes[i] = PlayerPrefs.GetFloat((RuntimeServices.op_Addition("roundTimes", i)));
+				roundTimes_S[i] = PlayerPrefs.GetString("roundTimes_S" + i);
+				roundTimes[i] = PlayerPrefs.GetFloat("roundTimes" + i);
 			}
 			timesTotal += roundTimes[i];
 		}
@@ -305,39 +302,39 @@ public class ModalWindowControl : MonoBehaviour
 		{
 			if(pitTotal == 1)
 			{
-				shareString = (RuntimeServices.op_Addition ((RuntimeServices.op_Addition(" I finished a pit stop in the Breast Cancer Awareness car in ", currentPitTime_S)), " seconds!  Learn more about @NationalBreastCancer at www.NBCF.org."));
-				tweetString = ("Finished a @GalviRioPCT pit stop in the Breast Cancer  Awareness Car! www.NBCF.org  #GalviRioChallenge #BreastCancer @NBCF ");
+				shareString = " I finished a pit stop in the Breast Cancer Awareness car in " + currentPitTime_S + " seconds!  Learn more about @NationalBreastCancer at www.NBCF.org.";
+				tweetString = "Finished a @GalviRioPCT pit stop in the Breast Cancer  Awareness Car! www.NBCF.org  #GalviRioChallenge #BreastCancer @NBCF ";
 			}
 			else if(pitTotal == 3)
 			{
-				shareString = (RuntimeServices.op_Addition ((RuntimeServices.op_Addition(" I finished 3 pit stops in the Breast Cancer Awareness car in ", timesTotal_S)), " seconds!  Learn more about @NationalBreastCancer at www.NBCF.org."));
-				tweetString = ("Finished 3 @GalviRioPCT pit stops in the Breast Cancer  Awareness Car! www.NBCF.org  #GalviRioChallenge #BreastCancer @NBCF");
+				shareString = " I finished 3 pit stops in the Breast Cancer Awareness car in " + timesTotal_S + " seconds!  Learn more about @NationalBreastCancer at www.NBCF.org.";
+				tweetString = "Finished 3 @GalviRioPCT pit stops in the Breast Cancer  Awareness Car! www.NBCF.org  #GalviRioChallenge #BreastCancer @NBCF";
 			}
 			else if(pitTotal == 5)
 			{
-				shareString = (RuntimeServices.op_Addition ((RuntimeServices.op_Addition(" I finished 5 pit stops in the Breast Cancer Awareness car in ", timesTotal_S)), " seconds!  Learn more about @NationalBreastCancer at www.NBCF.org."));
-				tweetString = ("Finished 5 @GalviRioPCT pit stops in the Breast Cancer  Awareness Car! www.NBCF.org  #GalviRioChallenge #BreastCancer @NBCF");
+				shareString = " I finished 5 pit stops in the Breast Cancer Awareness car in " + timesTotal_S + " seconds!  Learn more about @NationalBreastCancer at www.NBCF.org.";
+				tweetString = "Finished 5 @GalviRioPCT pit stops in the Breast Cancer  Awareness Car! www.NBCF.org  #GalviRioChallenge #BreastCancer @NBCF";
 			}
-			linkString = ("http://www.facebook.com/GalviRioPCT");
+			linkString = "http://www.facebook.com/GalviRioPCT";
 		}
 		else
 		{
 			if(pitTotal == 1)
 			{
-				shareString = (RuntimeServices.op_Addition ((RuntimeServices.op_Addition(" I finished a pit stop in ", currentPitTime_S)), " seconds!  Can you finish faster or will you just stall?"));
-				tweetString = (RuntimeServices.op_Addition((RuntimeServices.op_Addition((RuntimeServices.op_Addition("Finished a @GalviRioPCT pit stop in ", currentPitTime_S)), " seconds! Can you beat that?\n")), "http://bit.ly/O4ZGMy #GalviRioChallenge"));
+				shareString = " I finished a pit stop in " + currentPitTime_S + " seconds!  Can you finish faster or will you just stall?";
+				tweetString = "Finished a @GalviRioPCT pit stop in " + currentPitTime_S + " seconds! Can you beat that?\n" + "http://bit.ly/O4ZGMy #GalviRioChallenge";
 			}
 			else if(pitTotal == 3)
 			{
-				shareString = (RuntimeServices.op_Addition((RuntimeServices.op_Addition(" I finished 3 pit stops in ", timesTotal_S)), " seconds!  Can you finish faster or will you just stall?"));
-				tweetString = (RuntimeServices.op_Addition((RuntimeServices.op_Addition((RuntimeServices.op_Addition("Finished 3 @GalviRioPCT pit stops in ", timesTotal_S)), " seconds! Can you beat that?\n")), "http://bit.ly/O4ZGMy #GalviRioChallenge"));
+				shareString = " I finished 3 pit stops in " + timesTotal_S + " seconds!  Can you finish faster or will you just stall?";
+				tweetString = "Finished 3 @GalviRioPCT pit stops in " + timesTotal_S + " seconds! Can you beat that?\n" + "http://bit.ly/O4ZGMy #GalviRioChallenge";
 			}
 			else if(pitTotal == 5)
 			{
-				shareString = (RuntimeServices.op_Addition((RuntimeServices.op_Addition (" I finished 5 pit stops in ", timesTotal_S)), " seconds!  Can you finish faster or will you just stall?"));
-				tweetString = (RuntimeServices.op_Addition((RuntimeServices.op_Addition((RuntimeServices.op_Addition("Finished 5 @GalviRioPCT pit stops in ", timesTotal_S)), " seconds! Can you beat that?\n")), "http://bit.ly/O4ZGMy #GalviRioChallenge"));
+				shareString = " I finished 5 pit stops in " + timesTotal_S + " seconds!  Can you finish faster or will you just stall?";
+				tweetString = "Finished 5 @GalviRioPCT pit stops in " + timesTotal_S + " seconds! Can you beat that?\n" + "http://bit.ly/O4ZGMy #GalviRioChallenge";
 			}
-			linkString = ("http://www.facebook.com/GalviRioPCT");
+			linkString = "http://www.facebook.com/GalviRioPCT";
 		}
 	}
 
@@ -497,7 +494,7 @@ public class ModalWindowControl : MonoBehaviour
 							skin.customStyles[8].normal.textColor = Color.white;
 						}
 						indexRect.y = (bHeight/2)*i;
-						GUI.Label(indexRect, (RuntimeServices.op_Addition((RuntimeServices.op_Addition ((i+1), ":")), "")), skin.customStyles[8]);
+						GUI.Label(indexRect, (i+1) + ":", skin.customStyles[8]);
 						GUI.Label(nameRect[i], nameString[i] , skin.customStyles[7]);
 						GUI.Label(timeRect[i], timeString[i], skin.customStyles[7]);
 					}
@@ -533,7 +530,7 @@ public class ModalWindowControl : MonoBehaviour
 									nameEntered = true;
 									PlayerPrefs.SetString("lastNameString", currentNameString);
 									nameString[myRank] = currentNameString ;
-									PlayerPrefs.SetString((RuntimeServices.op_Addition((RuntimeServices.op_Addition(modeString, "nameString")), myRank)), currentNameString);
+									PlayerPrefs.SetString(modeString + "nameString" + myRank, currentNameString);
 								}							
 							}
 							else
@@ -544,7 +541,7 @@ public class ModalWindowControl : MonoBehaviour
 									nameEntered = true;
 									PlayerPrefs.SetString("lastNameString", currentNameString);
 									nameString[myRank] = currentNameString ;
-									PlayerPrefs.SetString((RuntimeServices.op_Addition((RuntimeServices.op_Addition(modeString, "nameString")), myRank)), currentNameString);
+									PlayerPrefs.SetString(modeString + "nameString" + myRank, currentNameString);
 								}
 							}
 						}
@@ -605,11 +602,11 @@ public class ModalWindowControl : MonoBehaviour
 					for(int i = 0; i < pitCount; i++)
 					{
 						indexRect.y = (bHeight/2)*i;
-						GUI.Label(indexRect, (RuntimeServices.op_Addition((RuntimeServices.op_Addition ((i+1), ":")), "")), skin.customStyles[7]);
+						GUI.Label(indexRect, (i+1) + ":", skin.customStyles[7]);
 						GUI.Label(timeRect[i], roundTimes_S[i], skin.customStyles[7]);
 					}
 					indexRect.y = bHeight*3;
-					GUI.Label (timeRect[6], RuntimeServices.op_Addition("Total: ", timesTotal_S), skin.customStyles[7]);
+					GUI.Label (timeRect[6], "Total: " + timesTotal_S, skin.customStyles[7]);
 					GUI.EndScrollView();
 					skin.customStyles[5].normal.background = continueTexture as Texture2D;
 					if(GUI.Button(playAgainRect, string.Empty, skin.customStyles[5]))
@@ -688,10 +685,8 @@ public class ModalWindowControl : MonoBehaviour
 			SpawnPostObject(false);
 		else
 		{
-			string[] perms = null as string[];
-			// Requests only the publish_stream permission, converting it to a string array for the
-			// plugin call.
-			perms = new UnityScript.Lang.Array("publish_stream").ToBuiltin(typeof(string)) as string[];
+			// Requests only the publish_stream permission.
+			string[] perms = { "publish_stream" };
 			// Cleared before login so that WaitForFBLogin waits for this login and not an earlier
 			// one.
 			FacebookEventListener.didLogin = false ;
@@ -724,7 +719,7 @@ public class ModalWindowControl : MonoBehaviour
 		// destruction as the post being finished.
 		pSobj = Instantiate(pitShotOBJ, Vector3.zero, Quaternion.identity) as GameObject;
 		PitShotControl = pSobj.GetComponent("PitShotControl") as PitShotControl;
-		PitShotControl.postString = (RuntimeServices.op_Addition((RuntimeServices.op_Addition(shareString, "\n")), linkString));
+		PitShotControl.postString = shareString + "\n" + linkString;
 		if(pitTotal == 1)
 			PitShotControl.pitTime_S = currentPitTime_S;
 		else
@@ -786,8 +781,8 @@ public class ModalWindowControl : MonoBehaviour
 	{
 		for(int i = 0; i < 5; i++)
 		{
-			PlayerPrefs.DeleteKey((RuntimeServices.op_Addition("roundTimes_S", i)));
-			PlayerPrefs.DeleteKey((RuntimeServices.op_Addition("roundTimes", i)));
+			PlayerPrefs.DeleteKey("roundTimes_S" + i);
+			PlayerPrefs.DeleteKey("roundTimes" + i);
 		}
 	}
 
@@ -865,8 +860,8 @@ public class ModalWindowControl : MonoBehaviour
 			// Leaderboard keys are the mode prefix plus "ftime" or "nameString" plus the slot
 			// index, e.g. "threePit_ftime4"; single-pit mode uses an empty prefix, so its keys are
 			// just "ftime4".
-			oldRecords[i] = PlayerPrefs.GetFloat((RuntimeServices.op_Addition((RuntimeServices.op_Addition(modeString, "ftime")), i)));
-			nameString[i] = PlayerPrefs.GetString((RuntimeServices.op_Addition((RuntimeServices.op_Addition(modeString, "nameString")), i)));
+			oldRecords[i] = PlayerPrefs.GetFloat(modeString + "ftime" + i);
+			nameString[i] = PlayerPrefs.GetString(modeString + "nameString" + i);
 			if(!zeroFound)
 			{
 				// A stored time of 0 marks an empty slot, so timesCount is the index of the first
@@ -951,8 +946,8 @@ public class ModalWindowControl : MonoBehaviour
 	{
 		for(int i = 0; i < oldRecords.Length; i++)
 		{
-			PlayerPrefs.SetFloat((RuntimeServices.op_Addition((RuntimeServices.op_Addition(modeString, "ftime")), i)), newRecords[i]);
-			PlayerPrefs.SetString((RuntimeServices.op_Addition((RuntimeServices.op_Addition(modeString, "nameString")), i)), newNames[i]);
+			PlayerPrefs.SetFloat(modeString + "ftime" + i, newRecords[i]);
+			PlayerPrefs.SetString(modeString + "nameString" + i, newNames[i]);
 			// Empty slots hold 0 and are shown as dashes rather than a formatted zero time.
 			if(newRecords[i] > 0)
 				timeString[i] = outReadableTime(newRecords[i]);
@@ -1028,19 +1023,19 @@ public class ModalWindowControl : MonoBehaviour
 		fp_time_min = Mathf.FloorToInt(fp_time_sec/60);
 		fp_time_sec2 = fp_time_sec - (fp_time_min*60);
 		if(fp_time_sec2 < 10)
-			fp_time_min2 = RuntimeServices.op_Addition("0", (object)fp_time_sec2);
+			fp_time_min2 = "0" + fp_time_sec2;
 		else
-			fp_time_min2 = RuntimeServices.op_Addition(string.Empty, (object)fp_time_sec2);
+			fp_time_min2 = string.Empty + fp_time_sec2;
 		if(fp_time_min < 10)
 		{
 			fp_time_cen = (fl_time_fp - fp_time_sec)*1000;
 			fp_time_cen = Mathf.FloorToInt(fp_time_cen);
 			if(fp_time_cen < 10)
-				milsec = RuntimeServices.op_Addition("00", (object)fp_time_cen);
+				milsec = "00" + fp_time_cen;
 			else if(fp_time_cen < 100)
-				milsec = RuntimeServices.op_Addition("0", (object)fp_time_cen);
+				milsec = "0" + fp_time_cen;
 			else if(fp_time_cen < 1000)
-				milsec = RuntimeServices.op_Addition(string.Empty, (object)fp_time_cen);
+				milsec = string.Empty + fp_time_cen;
 			else
 				milsec = "000";
 		}
@@ -1049,13 +1044,13 @@ public class ModalWindowControl : MonoBehaviour
 			fp_time_cen = (fl_time_fp - fp_time_sec)*100;
 			fp_time_cen = Mathf.FloorToInt(fp_time_cen);
 			if(fp_time_cen < 10)
-				milsec = RuntimeServices.op_Addition("0", (object)fp_time_cen);
+				milsec = "0" + fp_time_cen;
 			else if(fp_time_cen < 100)
-				milsec = RuntimeServices.op_Addition(string.Empty, (object)fp_time_cen);
+				milsec = string.Empty + fp_time_cen;
 			else
 				milsec = "00";
 		}
-		readable = RuntimeServices.op_Addition((RuntimeServices.op_Addition((RuntimeServices.op_Addition((RuntimeServices.op_Addition((RuntimeServices.op_Addition(string.Empty, (object)fp_time_min)), ":")), (object)fp_time_min2)), ":")), (object)milsec);
+		readable = string.Empty + fp_time_min + ":" + fp_time_min2 + ":" + milsec;
 		return readable;
 	}
 
