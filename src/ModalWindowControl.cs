@@ -1011,21 +1011,17 @@ public class ModalWindowControl : MonoBehaviour
 	/// </summary>
 	public virtual string outReadableTime(float fl_time_fp)
 	{
-		float fp_time_sec = new float();
-		float fp_time_min = new float();
-		float fp_time_sec2 = new float();
-		float fp_time_cen = new float();
-		string fp_time_min2 = null;
-		string milsec = null;
-		string readable = null;
+		float fp_time_cen;
+		string fp_time_sec_S;
+		string milsec;
 		// Minutes are not zero-padded, but seconds always have two digits.
-		fp_time_sec = Mathf.FloorToInt(fl_time_fp);
-		fp_time_min = Mathf.FloorToInt(fp_time_sec/60);
-		fp_time_sec2 = fp_time_sec - (fp_time_min*60);
+		float fp_time_sec = Mathf.FloorToInt(fl_time_fp);
+		float fp_time_min = Mathf.FloorToInt(fp_time_sec/60);
+		float fp_time_sec2 = fp_time_sec - (fp_time_min*60);
 		if(fp_time_sec2 < 10)
-			fp_time_min2 = "0" + fp_time_sec2;
+			fp_time_sec_S = "0" + fp_time_sec2;
 		else
-			fp_time_min2 = string.Empty + fp_time_sec2;
+			fp_time_sec_S = string.Empty + fp_time_sec2;
 		if(fp_time_min < 10)
 		{
 			fp_time_cen = (fl_time_fp - fp_time_sec)*1000;
@@ -1050,8 +1046,7 @@ public class ModalWindowControl : MonoBehaviour
 			else
 				milsec = "00";
 		}
-		readable = string.Empty + fp_time_min + ":" + fp_time_min2 + ":" + milsec;
-		return readable;
+		return fp_time_min + ":" + fp_time_sec_S + ":" + milsec;
 	}
 
 	public virtual void Main()
