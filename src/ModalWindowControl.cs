@@ -340,16 +340,7 @@ public class ModalWindowControl : MonoBehaviour
 
 	public virtual bool CheckNetwork()
 	{
-		int useNetwork ;
-		if(Application.internetReachability == NetworkReachability.NotReachable)
-		{
-			useNetwork = 0;
-		}
-		else
-		{
-			useNetwork = 1;
-		}
-		return (useNetwork != 0);
+		return Application.internetReachability != NetworkReachability.NotReachable;
 	}
 
 	public virtual void SetScreen()
@@ -788,10 +779,9 @@ public class ModalWindowControl : MonoBehaviour
 
 	public virtual void GetText(bool isTutorial)
 	{
-		int rand = new int();
 		// The upper bound is exclusive, so the values run from 0 to 4 and the TimeText arrays need
 		// at least 5 entries.
-		rand = UnityEngine.Random.Range(0, 5);
+		int rand = UnityEngine.Random.Range(0, 5);
 		if(!isTutorial)
 		{
 			// GetText runs before SetScreen, so bWidth may still be 0 here on the first call.
