@@ -687,13 +687,13 @@ public class ModalWindowControl : MonoBehaviour
 	}
 
 	/// <summary>
-	/// isT selects Twitter (true) or Facebook (false). The listener's fail and success flags are
+	/// isTweet selects Twitter (true) or Facebook (false). The listener's fail and success flags are
 	/// reset before waiting, so stale results from a previous share do not end the wait early.
 	/// </summary>
-	public virtual void SpawnPostObject(bool isT)
+	public virtual void SpawnPostObject(bool isTweet)
 	{
 		loading = true;
-		if(isT == false)
+		if(isTweet == false)
 		{
 			FacebookEventListener.didFail = false;
 			FacebookEventListener.didPost = false;
@@ -715,8 +715,8 @@ public class ModalWindowControl : MonoBehaviour
 			PitShotControl.pitTime_S = currentPitTime_S;
 		else
 			PitShotControl.pitTime_S = timesTotal_S;
-		PitShotControl.isTweet = isT;
-		if(isT == false)
+		PitShotControl.isTweet = isTweet;
+		if(isTweet == false)
 			StartCoroutine(WaitForPost());
 	}
 
