@@ -171,11 +171,9 @@ public class PSfileManager : MonoBehaviour
 	
 	public virtual IEnumerator  SaveCompleteCar ()
 	{
-		int saveStage = 0;
-		saveStage = SaveTexture("userCar_Complete_");
 		// Yielding the stage number makes the coroutine wait one frame after the render before the
 		// settings are saved.
-		yield return saveStage;
+		yield return SaveTexture("userCar_Complete_");
 		this.PScarControl.SaveColor(carIndex);
 		this.PScarName.SaveName(carIndex);
 		this.HardwarePicker.SaveHardware(carIndex);
@@ -192,9 +190,7 @@ public class PSfileManager : MonoBehaviour
 	{
 		// The crew planes are shown only while the crew image is rendered.
 		this.PScarName.ToggleCrewPlanes(true);
-		int crewStage = 0;
-		crewStage = SaveTexture("userCrew_Complete_");
-		yield return crewStage;
+		yield return SaveTexture("userCrew_Complete_");
 		this.PScarName.ToggleCrewPlanes(false);
 		this.PScontrol.menuIndex = 0;
 		thumbsLoaded = false;
@@ -231,8 +227,7 @@ public class PSfileManager : MonoBehaviour
 		byte[] buttonToWrite = buttonTexture.EncodeToPNG();
 		Destroy(buttonTexture);
 		string myButtonTexturePath = null;
-		string myTexturePath = null;
-		myTexturePath = Application.persistentDataPath;
+		string myTexturePath = Application.persistentDataPath;
 		
 		// In the editor, files go in a CustomCars subfolder, while on a device they sit directly
 		// in persistentDataPath. LoadThumbs and DeleteCar build the same paths.
@@ -264,11 +259,9 @@ public class PSfileManager : MonoBehaviour
 	
 	public virtual void  DeleteCar ( int carToDelete  )
 	{
-		string carFilePath = null;
-		string crewFilePath = null;
+		string carFilePath = Application.persistentDataPath;
+		string crewFilePath = Application.persistentDataPath;
 		string buttonFilePath = null;
-		carFilePath = Application.persistentDataPath;
-		crewFilePath = Application.persistentDataPath;
 		if(!Application.isEditor)
 		{
 			carFilePath = (Application.persistentDataPath+"/"+"userCar_Complete_"+carToDelete+".png");
