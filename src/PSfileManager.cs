@@ -73,27 +73,27 @@ public class PSfileManager : MonoBehaviour
 			{
 				thumbPath = (Application.persistentDataPath+"/"+"userCar_Complete_"+n+".png");
 			}
-			WWW imageToLoadPath = new WWW ("file://"+thumbPath);
-			yield return imageToLoadPath;
+			WWW imageRequest = new WWW ("file://"+thumbPath);
+			yield return imageRequest;
 			// A thumbnail from an earlier pass that no opened design has freed is freed here.
 			if(myThumb[n]!=null && myThumb[n]!=defaultThumb)
 				Destroy(myThumb[n]);
 			// A missing or unreadable file leaves the slot empty: it shows the default thumbnail
 			// and is not counted as saved.
-			if(imageToLoadPath.error != null)
+			if(imageRequest.error != null)
 			{
 				myThumb[n] = defaultThumb;
 				isWIP[n] = false;
-				imageToLoadPath.Dispose();
+				imageRequest.Dispose();
 			}
 			else
 			{
 				isWIP[n] = true;
 				Texture2D tex = new Texture2D(512, 512, TextureFormat.PVRTC_RGB4, false);
-				imageToLoadPath.LoadImageIntoTexture(tex);
+				imageRequest.LoadImageIntoTexture(tex);
 				myThumb[n] = tex;
-				imageToLoadPath.Dispose();
-				imageToLoadPath = null;
+				imageRequest.Dispose();
+				imageRequest = null;
 				// Maps a compact index to a slot number. If slots 0 and 2 hold files,
 				// customCarID_0 = 0, customCarID_1 = 2 and carCount is stored as 2.
 				PlayerPrefs.SetInt(("customCarID_"+carTally),n);
