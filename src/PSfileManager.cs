@@ -261,7 +261,7 @@ public class PSfileManager : MonoBehaviour
 	{
 		string carFilePath = Application.persistentDataPath;
 		string crewFilePath = Application.persistentDataPath;
-		string buttonFilePath = null;
+		string buttonFilePath = Application.persistentDataPath;
 		if(!Application.isEditor)
 		{
 			carFilePath = (Application.persistentDataPath+"/"+"userCar_Complete_"+carToDelete+".png");
@@ -272,7 +272,7 @@ public class PSfileManager : MonoBehaviour
 		{
 	        carFilePath = (carFilePath+"/CustomCars/"+"userCar_Complete_"+carToDelete+".png");
 	        crewFilePath = (crewFilePath+"/CustomCars/"+"userCrew_Complete_"+carToDelete+".png");
-	        buttonFilePath = (Application.persistentDataPath+"/CustomCars/"+"buttonTexture_"+carToDelete+".png");
+	        buttonFilePath = (buttonFilePath+"/CustomCars/"+"buttonTexture_"+carToDelete+".png");
 		}
 		// Any of these files may be absent, because a slot can hold a car without a crew image.
 		File.Delete(carFilePath);
